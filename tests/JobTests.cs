@@ -20,19 +20,24 @@ public class JobTests
         Program.Start();
     }
 
-    // Everything printed while the commands run: status lines, sounds and logs.
-    static string Play(params string[] commands)
+    // Everything printed while the action runs: status lines, sounds and logs.
+    static string Capture(Action action)
     {
         TextWriter stdout = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
+        action();
+        Console.SetOut(stdout);
+        return output.ToString();
+    }
+
+    static string Play(params string[] commands) => Capture(() =>
+    {
         foreach (string command in commands)
         {
             Console.WriteLine(Program.Run(command));
         }
-        Console.SetOut(stdout);
-        return output.ToString();
-    }
+    });
 
     static Vector3 PlayerPos => StageManager.Instance.player.transform.position;
 
@@ -41,13 +46,8 @@ public class JobTests
     [Fact]
     public void Start_OpensTheMenu()
     {
-        TextWriter stdout = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
         Console.SetIn(new StringReader(""));
-        Program.Main();
-        Console.SetOut(stdout);
-        Assert.StartsWith("MenuScene", output.ToString());
+        Assert.StartsWith("MenuScene", Capture(Program.Main));
     }
 
     [Fact]
