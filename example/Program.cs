@@ -131,7 +131,7 @@ public static class Program
         pc.speed = 5;
         pc.playerSprites = new PlayerSprites
         {
-            idle = new SpriteInformation { spriteArr = Sprites("idle", 4), isLoop = true },
+            idle = new SpriteInformation { spriteArr = Sprites("idle", 2), isLoop = true },
             move = new SpriteInformation { spriteArr = Sprites("move", 4), isLoop = true },
             jump = new SpriteInformation { spriteArr = Sprites("jump", 4) },
             die = new SpriteInformation { spriteArr = Sprites("die", 1) },

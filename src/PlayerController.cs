@@ -108,14 +108,17 @@ public class PlayerController : MonoBehaviour
     if ((ps & PlayerState.Jump) != 0 && ((ps & PlayerState.Die) == 0) && currentSpriteArr != playerSprites.jump)
     {
       currentSpriteArr = playerSprites.jump;
+      idx = 0;
     }
     if ((ps & PlayerState.Move) != 0 && ((ps & PlayerState.Die) == 0 && (ps & PlayerState.Jump) == 0) && currentSpriteArr != playerSprites.move)
     {
       currentSpriteArr = playerSprites.move;
+      idx = 0;
     }
     if ((ps & PlayerState.Idle) != 0 && ((ps & PlayerState.Die) == 0 && (ps & PlayerState.Jump) == 0 && (ps & PlayerState.Move) == 0) && currentSpriteArr != playerSprites.idle)
     {
       currentSpriteArr = playerSprites.idle;
+      idx = 0;
     }
 
 

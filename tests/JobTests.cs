@@ -101,7 +101,9 @@ public class JobTests
         Assert.Contains("[sound] jump", output);
         Assert.Contains("Jump jump", output);
         Assert.True(PlayerPos.y > 1);
-        Assert.DoesNotContain("[sound] jump", Play("jump", "wait 80"));
+        output = Play("jump", "wait 80");
+        Assert.DoesNotContain("[sound] jump", output);
+        Assert.Contains("Idle idle", output);
         Assert.Equal(0.5, PlayerPos.y, 1);
         Assert.Contains("[sound] jump", Play("jump"));
     }
