@@ -18,13 +18,13 @@ public class SoundManager : MonoBehaviour
 
     public void PlaySound(Sound sound)
     {
-        // Each sound creates a new GameObject that is never destroyed, so objects accumulate per
-        // sound played.
+        // Each sound creates a new GameObject, destroyed once its clip has played.
         GameObject g = new GameObject();
         g.AddComponent<AudioSource>();
         // The clips order must match the Sound enum: coin, flagOn, flag, jump.
         g.GetComponent<AudioSource>().clip = clips[(int)sound];
         g.GetComponent<AudioSource>().Play();
+        Destroy(g, clips[(int)sound].length);
     }
 
   
