@@ -14,14 +14,14 @@ public class Coin : MonoBehaviour
 	{
 
 		spr = this.GetComponent<SpriteRenderer>();
-		StartCoroutine(PlayerAni());
+		StartCoroutine(CoinAni());
 	}
 
 	/// <summary>
 	/// Waits before each frame change, so the first sprite shows only after 0.25 s; frames then
 	/// cycle every 0.25 s until the coin is destroyed.
 	/// </summary>
-	IEnumerator PlayerAni()
+	IEnumerator CoinAni()
 	{
 		int idx = 0;
 		while (true) // 코인이 있는 동안 계속적으로 해야함으로
