@@ -100,10 +100,10 @@ public class PlayerController : MonoBehaviour
     isTeleport = false;
 
   }
-  private void SetStateData(PlayerState AddState)
+  private void SetStateData(PlayerState addState)
   {
     // States accumulate as bits; callers clear Move or Jump themselves before calling with Idle.
-    ps |= AddState;
+    ps |= addState;
     //방어코드 =>if문
     if ((ps & PlayerState.Jump) != 0 && ((ps & PlayerState.Die) == 0) && currentSpriteArr != playerSprites.jump)
     {
